@@ -186,6 +186,7 @@ namespace LibSolteria.Windows
                 {
                     newWindow = _documents[_key];
                     newWindow.BringToFront();
+                    newWindow.Activate();
                 }
                 else
                 {
@@ -314,7 +315,8 @@ namespace LibSolteria.Windows
         {
             DocumentWindow dw = (DocumentWindow)sender;
 
-            _documents.Remove(dw.Key);
+            // A Save As changes Key, so the entry is found by the window it holds.
+            _documents.Remove(_documents.First(d => d.Value == dw).Key);
         }
     }
 }
