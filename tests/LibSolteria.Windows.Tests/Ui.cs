@@ -120,10 +120,7 @@ namespace LibSolteria.Windows.Tests
         public bool SaveWorks = true;
         public List<string> Calls = new List<string>();
 
-        public string EntityType
-        {
-            get { return "Text"; }
-        }
+        public string EntityType => "Text";
 
         public DialogResult GetFileForSave(out string fileName)
         {
@@ -138,10 +135,7 @@ namespace LibSolteria.Windows.Tests
             return SaveWorks;
         }
 
-        public DialogResult Save(SaveAsMode mode)
-        {
-            return Save(mode, this);
-        }
+        public DialogResult Save(SaveAsMode mode) => Save(mode, this);
     }
 
     /// <summary>
@@ -151,15 +145,9 @@ namespace LibSolteria.Windows.Tests
     {
         public int Saves;
 
-        public string EntityType
-        {
-            get { return "Customer"; }
-        }
+        public string EntityType => "Customer";
 
-        public string EntityName
-        {
-            get { return "Customer 7"; }
-        }
+        public string EntityName => "Customer 7";
 
         public bool DoSave()
         {
@@ -167,9 +155,6 @@ namespace LibSolteria.Windows.Tests
             return true;
         }
 
-        public DialogResult Save(SaveAsMode mode)
-        {
-            return Save(mode, this);
-        }
+        public DialogResult Save(SaveAsMode mode) => Save(mode, this);
     }
 }
