@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -59,7 +58,7 @@ namespace LibSolteria.Windows.Tests
 
             // A Save As ends in DoSave with the new name, which changes the window's Key.
             Assert.True(((ISaveableFile)window).DoSave(Ui.TempFile()));
-            window.Close();
+            Assert.Empty(Ui.Answer(DialogResult.No, window.Close));
             Assert.Empty(Ui.Open(first));
             Assert.NotSame(window, Ui.Document(first));
             Ui.Discard(Ui.Document(first), Ui.Document(second));
