@@ -155,7 +155,7 @@ namespace LibSolteria.Windows
 
         /// <summary>
         /// Returns Yes when saved or nothing needed saving, No when the user declined, Cancel when
-        /// the user cancelled the prompt or the file dialog.
+        /// the user cancelled the prompt or the file dialog, or the save failed.
         /// </summary>
         public DialogResult Save(SaveAsMode mode, ISaveableFile callingForm)
         {
@@ -192,14 +192,16 @@ namespace LibSolteria.Windows
                             }
                         }
 
-                        // A failed DoSave leaves the result Yes and the window dirty, so a closing
-                        // form still closes.
+                        // A failed DoSave leaves the window dirty and returns Cancel, so a closing
+                        // form stays open.
                         if ((workingResult == DialogResult.OK) && (callingForm.DoSave(fileName)))
                         {
                             result = DialogResult.Yes;
                             IsDirty = false;
                             WindowEventBroker.Host.RaiseFileUsedEvent(this, fileName);
                         }
+                        else
+                            result = DialogResult.Cancel;
                     }
                 }
                 else
@@ -262,6 +264,8 @@ namespace LibSolteria.Windows
                             IsDirty = false;
                             WindowEventBroker.Host.RaiseFileUsedEvent(this, entityName);
                         }
+                        else
+                            result = DialogResult.Cancel;
                     }
                 }
                 else

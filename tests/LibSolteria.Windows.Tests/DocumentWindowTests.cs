@@ -137,10 +137,15 @@ namespace LibSolteria.Windows.Tests
             Assert.False(window.IsDisposed);
             Assert.Contains(window, Ui.Panel.Contents);
 
+            // A save that fails keeps the window open.
+            window.SaveWorks = false;
+            Assert.Single(Ui.Answer(DialogResult.Yes, window.Close));
+            Assert.False(window.IsDisposed);
+
             Assert.Single(Ui.Answer(DialogResult.No, window.Close));
             Assert.True(window.IsDisposed);
             Assert.DoesNotContain(window, Ui.Panel.Contents);
-            Assert.Empty(window.Calls);
+            Assert.Single(window.Calls);
         }
 
         [Fact]
