@@ -239,8 +239,8 @@ namespace LibSolteria.Windows
             {
                 DialogResult result = DialogResult.Yes;
 
-                // Unnamed windows use the placeholder both in the prompt and in the file-used
-                // event.
+                // Unnamed windows use the placeholder in the prompt; the file-used event gets the
+                // name the entity has once saved.
                 string entityName = this.IsNamed ? callingForm.EntityName : "(unnamed)";
 
                 if (IsDirty || mode.SaveAs || mode.ForceQuiet)
@@ -253,7 +253,6 @@ namespace LibSolteria.Windows
 
                     if (result == DialogResult.Yes)
                     {
-                        // If DoSave throws, the cursor is left as the wait cursor.
                         this.Cursor = Cursors.WaitCursor;
                         bool success = callingForm.DoSave();
                         this.Cursor = Cursors.Default;
@@ -262,7 +261,7 @@ namespace LibSolteria.Windows
                         {
                             result = DialogResult.Yes;
                             IsDirty = false;
-                            WindowEventBroker.Host.RaiseFileUsedEvent(this, entityName);
+                            WindowEventBroker.Host.RaiseFileUsedEvent(this, callingForm.EntityName);
                         }
                         else
                             result = DialogResult.Cancel;
@@ -275,6 +274,7 @@ namespace LibSolteria.Windows
             }
             catch (Exception ex)
             {
+                this.Cursor = Cursors.Default;
                 throw ex;
             }
         }

@@ -96,13 +96,13 @@ namespace LibSolteria.Windows
                         #region Trying to catch when this application is being debugged in Visual Studio
                         string s = entryPath;
 
-                        // Needs at least four path segments, or the index parts_ub - 3 is out of
-                        // range.
+                        // A path of fewer than four segments keeps its folders.
                         string[] parts = s.Split((char)'\\');
                         int parts_ub = parts.GetUpperBound(0);
 
                         parts[parts_ub] = windowName;
-                        parts[parts_ub - 3] = windowNameWoType;
+                        if (parts_ub >= 3)
+                            parts[parts_ub - 3] = windowNameWoType;
 
                         assemblyLocation = string.Join("\\", parts);
                         #endregion
@@ -198,8 +198,7 @@ namespace LibSolteria.Windows
 
                     if (!GetAssemblyForKey(_key, out assemblyName, out formName, out fileFlag))
                     {
-                        // The busy status is cleared before each throw, as the catch below does
-                        // not clear it.
+                        // The busy status is cleared before each throw.
                         BusyPanel.Hide();
                         throw new Exception("Couldn't get assembly for [" + _key + "]");
                     }
@@ -247,6 +246,7 @@ namespace LibSolteria.Windows
             }
             catch (Exception ex)
             {
+                BusyPanel.Hide();
                 ExceptionHandler.Handle(ex);
             }
         }
@@ -306,6 +306,7 @@ namespace LibSolteria.Windows
             }
             catch (Exception ex)
             {
+                BusyPanel.Hide();
                 ExceptionHandler.Handle(ex);
             }
         }
