@@ -37,10 +37,10 @@ namespace LibSolteria.Windows
 
         private static bool GetAssemblyForForm(string formName, out string assemblyName)
         {
-            string formName2;
+            string matchedFormName;
             bool fileFlag;
 
-            return GetAssemblyForKey(formName, out assemblyName, out formName2, out fileFlag);
+            return GetAssemblyForKey(formName, out assemblyName, out matchedFormName, out fileFlag);
         }
 
         /// <summary>
@@ -94,10 +94,8 @@ namespace LibSolteria.Windows
                         entryPath = System.Reflection.Assembly.GetEntryAssembly().Location;
 
                         #region Trying to catch when this application is being debugged in Visual Studio
-                        string s = entryPath;
-
                         // A path of fewer than four segments keeps its folders.
-                        string[] parts = s.Split((char)'\\');
+                        string[] parts = entryPath.Split('\\');
                         int parts_ub = parts.GetUpperBound(0);
 
                         parts[parts_ub] = windowName;
