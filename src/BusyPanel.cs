@@ -18,8 +18,7 @@ namespace LibSolteria.Windows
         /// </summary>
         static BusyPanel()
         {
-            ThreadStart ts = new ThreadStart(InitForm);
-            Thread thread = new Thread(ts);
+            Thread thread = new Thread(new ThreadStart(InitForm));
             thread.Priority = ThreadPriority.AboveNormal;
             thread.Start();
         }

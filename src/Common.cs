@@ -10,9 +10,7 @@ namespace LibSolteria.Windows
         [Obsolete("The AppPathWithSlash function has been moved to the Helper class", true)]
         public static string AppPathWithSlash(string folder)
         {
-            string newfolder = "";
-            return newfolder;
-            
+            return "";
         }
     }
 }

@@ -295,10 +295,7 @@ namespace LibSolteria.Windows
         /// </summary>
         public void SetTabText(string tabText)
         {
-            string tab = tabText;
-            string toSearch = tabText;
-
-            string newTab = tab.Substring(toSearch.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
+            string newTab = tabText.Substring(tabText.LastIndexOfAny(new char[] { '\\', '/' }) + 1);
             // Shortening applies only to windows hosted in a dock panel.
             if (newTab.Length > 25 && _dockPanel != null)
                 newTab = newTab.Substring(0, 19) + "..." + newTab.Substring(newTab.Length - 3);
@@ -325,8 +322,6 @@ namespace LibSolteria.Windows
         {
             try
             {
-                bool result = false;
-
                 // State is set before Show so handlers run during showing see the key, name flag
                 // and tool strip.
                 _fileName = key;
@@ -356,9 +351,7 @@ namespace LibSolteria.Windows
                 if (KeyChanged != null)
                     KeyChanged();
 
-                result = true;
-
-                return result;
+                return true;
             }
             catch (Exception ex)
             {
